@@ -1,0 +1,7 @@
+namespace SpriteParticleEmitter
+{
+    /// <summary>
+    /// A callback with no arguments and no result.
+    /// </summary>
+    public delegate void SimpleEvent();
+}
