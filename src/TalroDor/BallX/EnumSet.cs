@@ -95,6 +95,6 @@ namespace TalroDor.BallX
     public interface IHitableByBall
     {
         event OnDestroyedEventHandler OnDestroyedByBall;
-        void BallHit(Ball ball);
+        void BallHit(Model_Ball ball);
     }
 }

@@ -1,4 +1,4 @@
-using DestMath;
+using Dest.Math;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,7 +17,7 @@ namespace TalroDor.BallX
 		private static float _lastHitEffectSpawn;
 		[SerializeField] private AudioClip hitBrick;
 		[SerializeField] private AudioClip hitPickable;
-		public Action<Ball> HitFloor;
+		public Action<Model_Ball> HitFloor;
 		private Vector3 _boundForce = Vector3.zero;
 		private Transform _trans;
 		private Model_BallController _controller;

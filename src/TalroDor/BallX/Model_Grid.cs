@@ -211,7 +211,7 @@ namespace TalroDor.BallX
 
                     Model_Cell _cell = child.GetComponent<Model_Cell>();
                     _cell.column = column;
-                    if (_cell.type == HitType.block)
+                    if (_cell.type == HitType.brick)
                     {
                         //生成轮数
                         _cell.SetLife(Currentlife);
@@ -276,7 +276,7 @@ namespace TalroDor.BallX
 
                 Model_Cell _cell = child.GetComponent<Model_Cell>();
                 _cell.column = column;
-                if (_cell.type == HitType.block)
+                if (_cell.type == HitType.brick)
                 {
                     //生成轮数
                     _cell.SetLife(_lastTurn);
@@ -380,14 +380,14 @@ namespace TalroDor.BallX
                 for (j = Len - 1; j >= 0; j--)
                 {
                     temp = mMap[i][j];
-                    if (temp.type == HitType.block)
+                    if (temp.type == HitType.brick)
                     {
                         DeleteBlock++;
                     }
                     // 游戏结束
                     if (temp.transform.position.y - deadLine <= GameManager.GetInstance().mDeadLine)
                     {
-                        if (temp.type == HitType.block)
+                        if (temp.type == HitType.brick)
                         {
                             Debug.Log("游戏结束");
                             GameOver();
@@ -400,7 +400,7 @@ namespace TalroDor.BallX
                     }
                     else if (temp.transform.position.y - bigDeadLine <= GameManager.GetInstance().mDeadLine)
                     {
-                        if (removeWarning == false && temp.type == HitType.block)
+                        if (removeWarning == false && temp.type == HitType.brick)
                         {
                             if (LogicGame.GetInstance().removeWarning > 0)
                             {
@@ -412,7 +412,7 @@ namespace TalroDor.BallX
                     }
                     else if (temp.transform.position.y - middleDeadLine <= GameManager.GetInstance().mDeadLine)
                     {
-                        if (middleWarning == false && temp.type == HitType.block)
+                        if (middleWarning == false && temp.type == HitType.brick)
                         {
                             middleWarning = true;
                             Effect_DeadLine.instance.ChangeType(WarningType.middle);
@@ -509,7 +509,7 @@ namespace TalroDor.BallX
                 for (j = Len - 1; j >= 0; j--)
                 {
                     temp = mMap[i][j];
-                    if (temp.type == HitType.block)
+                    if (temp.type == HitType.brick)
                     {
                         //在下3行消失
                         if (temp.transform.localPosition.y < (Input - 0.2f) * _cellSize.y + currentMaxPositionY)
@@ -624,7 +624,7 @@ namespace TalroDor.BallX
                 child.DOScale(new Vector3(1f, 1f, 1f), 0.8f).SetEase(Ease.OutBack).SetUpdate(true);
                 Model_Cell _cell = child.GetComponent<Model_Cell>();
                 _cell.column = column;
-                if (_cell.type == HitType.block)
+                if (_cell.type == HitType.brick)
                 {
                     //生成轮数
                     _cell.SetLife(currentLife);

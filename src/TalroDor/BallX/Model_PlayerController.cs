@@ -215,7 +215,7 @@ namespace TalroDor.BallX
                 return;
             }
 
-            if (InputManager.IsLeftMouseButtonDown || InputManager.IsLeftMouseButtonKeep || InputManager.IsLeftMouseButtonUp)
+            if (Tools.InputManager.IsLeftMouseButtonDown || Tools.InputManager.IsLeftMouseButtonKeep || Tools.InputManager.IsLeftMouseButtonUp)
             {
                 touchPosition = Input.mousePosition;
                 Vector2 startLocation = new Vector2(aimStartPosition.x + shootAction.playerOffsetX, aimStartPosition.y);
@@ -234,7 +234,7 @@ namespace TalroDor.BallX
                     return;
                 }
 
-                if (InputManager.IsLeftMouseButtonUp)
+                if (Tools.InputManager.IsLeftMouseButtonUp)
                 {
                     if (_canAim && _moveDone)
                     {

@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.Storage;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using System;

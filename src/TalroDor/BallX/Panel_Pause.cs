@@ -26,6 +26,7 @@ namespace TalroDor.BallX
                 SaveTurnData.Clear();
                 Invoke("ContinueGame", 0.2f);
             });
+            ActiveButton(this._continueBtn).click = ((MyButton btn) => ClosePanel());
             // Hidden only after the handler is wired, so it exists before the first show.
             gameObject.SetActive(false);
         }

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace TalroDor.BallX
+{
+    /// <summary>
+    /// The gold packs of the diamond shop, set in the scene.
+    /// </summary>
+    public class DataShop : MonoBehaviour
+    {
+        public static DataShop instance;
+        public diamondDetail[] diamondDetailList;
+
+        void Awake()
+        {
+            instance = this;
+        }
+    }
+}

@@ -1,0 +1,223 @@
+// DG.Tweening replacement (a stand-in for the DOTween plug-in): tweens advanced by the engine stand-in's frames.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public enum Ease { Unset, Linear, InQuad, OutQuad, InCubic, OutCubic, InBack, OutBack, OutElastic }
+
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+
+    public delegate void TweenCallback();
+
+    public class Tweener
+    {
+        readonly UnityEngine.Object target;
+        readonly float duration;
+        readonly Action capture;
+        readonly Action<float> apply;
+        Ease ease = Ease.Unset;
+        bool independentUpdate;
+        float delay;
+        float elapsed;
+        bool started;
+        bool killed;
+        TweenCallback onStart;
+        TweenCallback onComplete;
+
+        internal Tweener(UnityEngine.Object target, float duration, Action capture, Action<float> apply)
+        {
+            this.target = target;
+            this.duration = duration;
+            this.capture = capture;
+            this.apply = apply;
+        }
+
+        public Tweener SetEase(Ease ease) { this.ease = ease; return this; }
+        public Tweener SetUpdate(bool isIndependentUpdate) { independentUpdate = isIndependentUpdate; return this; }
+        public Tweener SetDelay(float delay) { this.delay = delay; return this; }
+        public Tweener OnStart(TweenCallback action) { onStart = action; return this; }
+        public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
+        public bool IsActive() { return !killed; }
+
+        public void Kill(bool complete = false)
+        {
+            if (killed) return;
+            killed = true;
+            DOTween.Remove(this);
+            if (!complete || target == null) return;
+            if (!started) { started = true; capture(); }
+            apply(1f);
+            if (onComplete != null) onComplete();
+        }
+
+        internal void Drop() { killed = true; }
+
+        internal void Advance(float deltaTime, float unscaledDeltaTime)
+        {
+            if (killed) return;
+            if (target == null) { killed = true; DOTween.Remove(this); return; }
+            elapsed += independentUpdate ? unscaledDeltaTime : deltaTime;
+            if (elapsed < delay) return;
+            if (!started)
+            {
+                started = true;
+                capture();
+                if (onStart != null) onStart();
+                if (killed || target == null) return;
+            }
+            float t = duration <= 0f ? 1f : Mathf.Clamp01((elapsed - delay) / duration);
+            if (t < 1f) { apply(Evaluate(ease, t)); return; }
+            apply(1f);
+            killed = true;
+            DOTween.Remove(this);
+            if (onComplete != null) onComplete();
+        }
+
+        static float Evaluate(Ease ease, float t)
+        {
+            const float s = 1.70158f;
+            float u;
+            switch (ease)
+            {
+                case Ease.Linear: return t;
+                case Ease.InQuad: return t * t;
+                case Ease.InCubic: return t * t * t;
+                case Ease.OutCubic: u = 1f - t; return 1f - u * u * u;
+                case Ease.InBack: return (s + 1f) * t * t * t - s * t * t;
+                case Ease.OutBack: u = t - 1f; return 1f + (s + 1f) * u * u * u + s * u * u;
+                case Ease.OutElastic:
+                    if (t <= 0f) return 0f;
+                    if (t >= 1f) return 1f;
+                    return Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * 10f - 0.75f) * (2f * Mathf.PI / 3f)) + 1f;
+                default: u = 1f - t; return 1f - u * u; // OutQuad, also for Unset
+            }
+        }
+    }
+
+    public static class DOTween
+    {
+        static readonly List<Tweener> active = new List<Tweener>();
+
+        internal static Tweener Create(UnityEngine.Object target, float duration, Action capture, Action<float> apply)
+        {
+            var tween = new Tweener(target, duration, capture, apply);
+            active.Add(tween);
+            return tween;
+        }
+
+        internal static void Remove(Tweener tween) { active.Remove(tween); }
+
+        // Called by the engine stand-in once per frame, after Update.
+        public static void Step(float deltaTime, float unscaledDeltaTime)
+        {
+            if (active.Count == 0) return;
+            var snapshot = active.ToArray();
+            foreach (var tween in snapshot) tween.Advance(deltaTime, unscaledDeltaTime);
+        }
+
+        // Called by the engine stand-in when the scene is torn down; fires nothing.
+        public static void KillAll()
+        {
+            foreach (var tween in active) tween.Drop();
+            active.Clear();
+        }
+
+        // Lerp that lands exactly on b at t == 1 (unclamped, so overshooting eases work).
+        internal static float Lerp(float a, float b, float t) { return t == 1f ? b : a + (b - a) * t; }
+
+        internal static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            return new Vector3(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t), Lerp(a.z, b.z, t));
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
+        {
+            Vector3 start = default(Vector3);
+            return DOTween.Create(t, duration, () => start = t.localScale,
+                e => t.localScale = DOTween.Lerp(start, endValue, e));
+        }
+
+        public static Tweener DOScale(this Transform t, float endValue, float duration)
+        {
+            return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        }
+
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration)
+        {
+            float start = 0f;
+            return DOTween.Create(t, duration, () => start = t.position.x, e =>
+            {
+                Vector3 p = t.position;
+                p.x = DOTween.Lerp(start, endValue, e);
+                t.position = p;
+            });
+        }
+
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration)
+        {
+            float start = 0f;
+            return DOTween.Create(t, duration, () => start = t.position.y, e =>
+            {
+                Vector3 p = t.position;
+                p.y = DOTween.Lerp(start, endValue, e);
+                t.position = p;
+            });
+        }
+
+        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
+        {
+            float start = 0f;
+            return DOTween.Create(t, duration, () => start = t.localPosition.y, e =>
+            {
+                Vector3 p = t.localPosition;
+                p.y = DOTween.Lerp(start, endValue, e);
+                t.localPosition = p;
+            });
+        }
+
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            Vector3 start = default(Vector3), to = default(Vector3);
+            return DOTween.Create(t, duration, () =>
+            {
+                start = t.eulerAngles;
+                if (mode == RotateMode.Fast)
+                    to = new Vector3(start.x + Mathf.DeltaAngle(start.x, endValue.x),
+                                     start.y + Mathf.DeltaAngle(start.y, endValue.y),
+                                     start.z + Mathf.DeltaAngle(start.z, endValue.z));
+                else if (mode == RotateMode.FastBeyond360)
+                    to = endValue;
+                else // WorldAxisAdd / LocalAxisAdd: approximated as adding to the Euler angles
+                    to = start + endValue;
+            }, e => t.eulerAngles = (e == 1f && mode == RotateMode.Fast) ? endValue : DOTween.Lerp(start, to, e));
+        }
+
+        public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration)
+        {
+            float start = 0f;
+            return DOTween.Create(t, duration, () => start = t.anchoredPosition.y, e =>
+            {
+                Vector2 p = t.anchoredPosition;
+                p.y = DOTween.Lerp(start, endValue, e);
+                t.anchoredPosition = p;
+            });
+        }
+
+        public static Tweener DOFade(this Image img, float endValue, float duration)
+        {
+            float start = 0f;
+            return DOTween.Create(img, duration, () => start = img.color.a, e =>
+            {
+                Color c = img.color;
+                c.a = DOTween.Lerp(start, endValue, e);
+                img.color = c;
+            });
+        }
+    }
+}
