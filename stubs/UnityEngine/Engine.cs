@@ -68,6 +68,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.KillAll();
             Resources.Clear();
             Input.Reset();
+            Exceptions.Clear();
             loading = false;
             Time.timeScale = 1f;
         }

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Xunit;
+
+public class RuleTests
+{
+    [Fact]
+    public void NewRowTakesItsBrickAndDoubleCountsFromTheTurnsEntryAndNothingPastTheTable()
+    {
+        HashSet<int> blocks = new HashSet<int>();
+        for (int seed = 0; seed < 200; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            BlockRateDetail d = BlockRate.action(5);
+            Assert.InRange(d.blcokNum, 3, 5);
+            Assert.Equal(3, d.doubleNum);
+            Assert.Equal(2, d.doubleRateTimes);
+            blocks.Add(d.blcokNum);
+        }
+        Assert.Equal(new HashSet<int> { 3, 4, 5 }, blocks);
+        BlockRateDetail past = BlockRate.action(100000);
+        Assert.Equal(0, past.blcokNum);
+        Assert.False(past.doubleRate);
+    }
+}
