@@ -17,7 +17,7 @@ public static class Host
     {
         "Panel_Open", "Model_Background", "Panel_Shop", "Panel_DiamondShop", "Panel_Fail", "Rate", "Panel_Pause", "Panel_BG",
         "Model_TryOn", "Model_RemoveRowBtn", "Model_TipGameOVer", "Model_SayBubble", "TIP(Clone)", "TIP_diamond(Clone)",
-        "ParticlesFirework", "ClearText", "_aimRectTrans",
+        "ParticlesFirework", "ClearText", "_aimRectTrans", "_effectRing", "_muteGo", "_soundGo",
     };
 
     /// <summary>A fresh launch: prefs from the file (none: empty), Random seeded when asked.</summary>

@@ -46,6 +46,13 @@ public static class Play
             .Where(l => l.Trim().Length > 0).Select(l => l.Trim().Split(' ')).ToList();
     }
 
+    /// <summary>Runs frames until the condition holds, at most the given simulated seconds.</summary>
+    public static void Until(Func<bool> condition, float seconds = 20)
+    {
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Do("wait 0.0167");
+        Assert.True(condition());
+    }
+
     public static int Gold() { return int.Parse(Text("top/mGoldNum")); }
 
     /// <summary>Shoots straight up from the thrower and waits for the turn to end.</summary>
