@@ -47,18 +47,22 @@ public static class Play
     }
 
     /// <summary>Runs frames until the condition holds, at most the given simulated seconds.</summary>
-    public static void Until(Func<bool> condition, float seconds = 20)
+    public static string Until(Func<bool> condition, float seconds = 20)
     {
-        for (int i = 0; i < seconds * 60 && !condition(); i++) Do("wait 0.0167");
+        string printed = string.Empty;
+        for (int i = 0; i < seconds * 60 && !condition(); i++) printed += Do("wait 0.0167");
         Assert.True(condition());
+        return printed;
     }
 
     public static int Gold() { return int.Parse(Text("top/mGoldNum")); }
 
-    /// <summary>Shoots straight up from the thrower and waits for the turn to end.</summary>
+    /// <summary>Shoots straight up from the thrower and waits for the turn, or the game, to end.</summary>
     public static string Turn()
     {
         float x = Host.Find("_aimRectTrans").transform.position.x;
-        return Do("shoot " + x + " 900", "wait 8");
+        string printed = Do("wait 1", "shoot " + x + " 900");
+        printed += Until(() => TalroDor.BallX.LogicGame.GetInstance().isStable || Shown("Panel_Fail"));
+        return printed + Do("wait 0.1");
     }
 }
