@@ -109,12 +109,13 @@ public static class Host
 
     static bool Visible(GameObject go) { return go.activeInHierarchy && go.transform.lossyScale.x != 0; }
 
-    /// <summary>What the screen shows: open panels and pop-ups, playing sounds, texts, the brick grid.</summary>
+    /// <summary>What the screen shows: open panels and pop-ups, buttons, playing sounds, texts, the brick grid.</summary>
     public static string Screen()
     {
         StringBuilder s = new StringBuilder();
         List<GameObject> all = All().ToList();
         s.AppendLine("shown: " + string.Join(", ", all.Where(go => Shown.Contains(go.name) && Visible(go)).Select(go => go.name)));
+        s.AppendLine("buttons: " + string.Join(", ", all.Where(go => go.GetComponent<MyButton>() != null && Visible(go)).Select(Path)));
         IEnumerable<AudioSource> sounds = all.Select(go => go.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying);
         s.AppendLine("sounds: " + string.Join(", ", sounds.Select(a => a.clip.name + (a.mute ? " (muted)" : string.Empty))));
         foreach (GameObject go in all)

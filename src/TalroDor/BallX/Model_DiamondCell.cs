@@ -92,6 +92,7 @@ namespace TalroDor.BallX
 
                     //商店UI刷新,金币数量从local中获取
                     Panel_Shop.instance.UpdateGold();
+                    Panel_DiamondShop.instance.UpdateGold();
 
                     //购买成功提示
                     Model_SayBubble.ShowTip(SayType.gold, buyNum);
