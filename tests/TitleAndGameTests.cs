@@ -82,7 +82,8 @@ public class TitleAndGameTests
         Assert.True(int.Parse(Play.Text("mCurrentScoreTxt")) > score);
         Assert.Equal(brick.currentLife > 0, brick.gameObject.activeSelf);
         Play.Until(() => LogicGame.GetInstance().isStable);
-        Assert.Equal(3, Play.Grid().Count);
+        Assert.Equal(3, LogicGame.GetInstance().turn);
+        Assert.Contains(Play.Grid()[0], c => c == "3" || c == "6");
     }
 
     [Fact]
