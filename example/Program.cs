@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using TalroDor.BallX;
 using UnityEngine;
@@ -38,10 +40,32 @@ public static class Host
 
     static void Load()
     {
+        ResetStatics();
         Debug.logger.logEnabled = true;
         SceneBuilder.Build();
         Engine.Load();
         Engine.Frame();
+    }
+
+    static Dictionary<FieldInfo, object> _initialStatics;
+
+    /// <summary>A launch is a new process: the game's static fields start again from their initial values.</summary>
+    static void ResetStatics()
+    {
+        if (_initialStatics != null)
+        {
+            foreach (KeyValuePair<FieldInfo, object> field in _initialStatics) field.Key.SetValue(null, field.Value);
+            return;
+        }
+        _initialStatics = new Dictionary<FieldInfo, object>();
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly) _initialStatics[f] = f.GetValue(null);
+            }
+        }
     }
 
     public static string Run(string line)
