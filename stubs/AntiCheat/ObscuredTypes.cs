@@ -15,14 +15,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static ObscuredInt operator ++(ObscuredInt obscured) { return new ObscuredInt(obscured.value + 1); }
         public static ObscuredInt operator --(ObscuredInt obscured) { return new ObscuredInt(obscured.value - 1); }
 
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredInt) return value == ((ObscuredInt)obj).value;
-            if (obj is int) return value == (int)obj;
-            return false;
-        }
-
-        public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
     }
 
@@ -35,14 +27,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat obscured) { return obscured.value; }
 
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredFloat) return value.Equals(((ObscuredFloat)obj).value);
-            if (obj is float) return value.Equals((float)obj);
-            return false;
-        }
-
-        public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
     }
 
@@ -55,14 +39,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
         public static implicit operator bool(ObscuredBool obscured) { return obscured.value; }
 
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredBool) return value == ((ObscuredBool)obj).value;
-            if (obj is bool) return value == (bool)obj;
-            return false;
-        }
-
-        public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
     }
 
@@ -81,16 +57,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             return ReferenceEquals(obscured, null) ? null : obscured.value;
         }
-
-        public override bool Equals(object obj)
-        {
-            ObscuredString other = obj as ObscuredString;
-            if (!ReferenceEquals(other, null)) return value == other.value;
-            string s = obj as string;
-            return s != null && value == s;
-        }
-
-        public override int GetHashCode() { return value == null ? 0 : value.GetHashCode(); }
         public override string ToString() { return value; }
     }
 

@@ -6,9 +6,9 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InCubic, OutCubic, InBack, OutBack, OutElastic }
+    public enum Ease { Unset, OutQuad, OutCubic, InBack, OutBack, OutElastic }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public delegate void TweenCallback();
 
@@ -40,7 +40,6 @@ namespace DG.Tweening
         public Tweener SetDelay(float delay) { this.delay = delay; return this; }
         public Tweener OnStart(TweenCallback action) { onStart = action; return this; }
         public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
-        public bool IsActive() { return !killed; }
 
         public void Kill(bool complete = false)
         {
@@ -82,9 +81,6 @@ namespace DG.Tweening
             float u;
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: u = 1f - t; return 1f - u * u * u;
                 case Ease.InBack: return (s + 1f) * t * t * t - s * t * t;
                 case Ease.OutBack: u = t - 1f; return 1f + (s + 1f) * u * u * u + s * u * u;
@@ -183,19 +179,15 @@ namespace DG.Tweening
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
+            // Fast: the shortest way on each axis.
             Vector3 start = default(Vector3), to = default(Vector3);
             return DOTween.Create(t, duration, () =>
             {
                 start = t.eulerAngles;
-                if (mode == RotateMode.Fast)
-                    to = new Vector3(start.x + Mathf.DeltaAngle(start.x, endValue.x),
-                                     start.y + Mathf.DeltaAngle(start.y, endValue.y),
-                                     start.z + Mathf.DeltaAngle(start.z, endValue.z));
-                else if (mode == RotateMode.FastBeyond360)
-                    to = endValue;
-                else // WorldAxisAdd / LocalAxisAdd: approximated as adding to the Euler angles
-                    to = start + endValue;
-            }, e => t.eulerAngles = (e == 1f && mode == RotateMode.Fast) ? endValue : DOTween.Lerp(start, to, e));
+                to = new Vector3(start.x + Mathf.DeltaAngle(start.x, endValue.x),
+                                 start.y + Mathf.DeltaAngle(start.y, endValue.y),
+                                 start.z + Mathf.DeltaAngle(start.z, endValue.z));
+            }, e => t.eulerAngles = e == 1f ? endValue : DOTween.Lerp(start, to, e));
         }
 
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration)

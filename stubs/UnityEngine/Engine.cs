@@ -371,7 +371,6 @@ namespace UnityEngine
         {
             if (co.wait is WaitForSeconds) return Time.time + 1e-5f < co.waitUntil;
             if (co.wait is WaitForSecondsRealtime) return Time.realtimeSinceStartup + 1e-5f < co.waitUntil;
-            if (co.wait is Coroutine) return !((Coroutine)co.wait).done;
             return false;
         }
     }

@@ -39,7 +39,6 @@ namespace UnityEngine
         internal bool isPrefab;
         private readonly RectTransform _transform;
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -49,7 +48,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfField; } }
         public bool activeInHierarchy
         {
@@ -120,7 +118,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
     }
 
@@ -132,7 +129,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Vector3 localEulerAngles;
 
-        public Transform parent { get { return parentField; } set { SetParent(value); } }
+        public Transform parent { get { return parentField; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 

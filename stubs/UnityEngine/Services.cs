@@ -88,8 +88,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll() { values.Clear(); }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             string s;
@@ -194,7 +192,6 @@ namespace UnityEngine
         public bool mute;
         float _startedAt = -1f;
         public void Play() { _startedAt = Time.realtimeSinceStartup; }
-        public void Stop() { _startedAt = -1f; }
         public bool isPlaying
         {
             get { return _startedAt >= 0 && clip != null && (loop || Time.realtimeSinceStartup - _startedAt < clip.length); }
@@ -227,16 +224,12 @@ namespace UnityEngine
         public Vector2 size = new Vector2(1, 1);
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
+    public class CircleCollider2D : Collider2D { }
 
     public class Collision2D { }
 
     public struct RaycastHit2D
     {
         public Vector2 normal;
-        public Vector2 point;
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine.UI
     public class CanvasScaler : Behaviour
     {
         public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight;
     }
 }
 
