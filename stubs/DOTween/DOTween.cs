@@ -144,37 +144,25 @@ namespace DG.Tweening
             return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration)
+        static Tweener Float(UnityEngine.Object target, float duration, float endValue, Func<float> get, Action<float> set)
         {
             float start = 0f;
-            return DOTween.Create(t, duration, () => start = t.position.x, e =>
-            {
-                Vector3 p = t.position;
-                p.x = DOTween.Lerp(start, endValue, e);
-                t.position = p;
-            });
+            return DOTween.Create(target, duration, () => start = get(), e => set(DOTween.Lerp(start, endValue, e)));
+        }
+
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration)
+        {
+            return Float(t, duration, endValue, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z));
         }
 
         public static Tweener DOMoveY(this Transform t, float endValue, float duration)
         {
-            float start = 0f;
-            return DOTween.Create(t, duration, () => start = t.position.y, e =>
-            {
-                Vector3 p = t.position;
-                p.y = DOTween.Lerp(start, endValue, e);
-                t.position = p;
-            });
+            return Float(t, duration, endValue, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z));
         }
 
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
         {
-            float start = 0f;
-            return DOTween.Create(t, duration, () => start = t.localPosition.y, e =>
-            {
-                Vector3 p = t.localPosition;
-                p.y = DOTween.Lerp(start, endValue, e);
-                t.localPosition = p;
-            });
+            return Float(t, duration, endValue, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z));
         }
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -192,24 +180,12 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration)
         {
-            float start = 0f;
-            return DOTween.Create(t, duration, () => start = t.anchoredPosition.y, e =>
-            {
-                Vector2 p = t.anchoredPosition;
-                p.y = DOTween.Lerp(start, endValue, e);
-                t.anchoredPosition = p;
-            });
+            return Float(t, duration, endValue, () => t.anchoredPosition.y, y => t.anchoredPosition = new Vector2(t.anchoredPosition.x, y));
         }
 
         public static Tweener DOFade(this Image img, float endValue, float duration)
         {
-            float start = 0f;
-            return DOTween.Create(img, duration, () => start = img.color.a, e =>
-            {
-                Color c = img.color;
-                c.a = DOTween.Lerp(start, endValue, e);
-                img.color = c;
-            });
+            return Float(img, duration, endValue, () => img.color.a, a => img.color = new Color(img.color.r, img.color.g, img.color.b, a));
         }
     }
 }
