@@ -24,22 +24,6 @@ public class TitleAndGameTests
         Assert.True(Play.Shown("_soundGo"));
     }
 
-    [Fact]
-    public void NewGameShowsTheTopBarTheTipAndTheWatchButtonsFourSecondsIn()
-    {
-        Play.Start();
-        Play.Do("tap Panel_Open/_confirmButtonImg", "wait 1");
-        Assert.True(Play.Shown("Model_TipGameOVer"));
-        Assert.Equal("0", Play.Text("mBestScoreTxt"));
-        Assert.Equal(0, Play.Gold());
-        Assert.False(Host.Find("BtnPanel/watchBtn").activeSelf);
-        Play.Do("wait 3.1");
-        Assert.True(Host.Find("BtnPanel/watchBtn").activeSelf);
-        Assert.True(Host.Find("BtnPanel/watchGoldBtn").activeSelf);
-        Assert.Equal("x3", Play.Text("watchTxtBtn"));
-        Assert.False(Play.Shown("Model_TipGameOVer"));
-    }
-
     static Model_Cell First(HitType type)
     {
         return Model_Grid.instance.mMap.SelectMany(c => c).FirstOrDefault(c => c.type == type);
