@@ -107,7 +107,7 @@ public static class Host
     /// <summary>The object whose path (names from the root, "Canvas/" left out) is or ends with the given one; an active one first.</summary>
     public static GameObject Find(string path)
     {
-        List<GameObject> found = All().Where(go => Path(go) == path || Path(go).EndsWith("/" + path)).ToList();
+        List<GameObject> found = All().Where(go => ("/" + Path(go)).EndsWith("/" + path)).ToList();
         return found.FirstOrDefault(go => go.activeInHierarchy) ?? found.FirstOrDefault();
     }
 

@@ -123,9 +123,9 @@ namespace UnityEngine
         }
 
         /// <summary>A tap on an object: its nearest click handler runs while the pointer is over it.</summary>
-        public static bool Tap(GameObject target)
+        public static void Tap(GameObject target)
         {
-            if (target == null || !target.activeInHierarchy || target.isPrefab) return false;
+            if (target == null || !target.activeInHierarchy || target.isPrefab) return;
             for (Transform t = target.transform; t != null; t = t.parent)
             {
                 foreach (Component c in t.gameObject.components.ToArray())
@@ -138,10 +138,9 @@ namespace UnityEngine
                         Guard(() => handler.OnPointerClick(new EventSystems.PointerEventData(EventSystems.EventSystem.current)));
                     }
                     finally { EventSystems.EventSystem.current.pointerOver = null; }
-                    return true;
+                    return;
                 }
             }
-            return true;
         }
 
         internal static void Attach(GameObject go, Component c)
