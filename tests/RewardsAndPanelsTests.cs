@@ -82,5 +82,15 @@ public class RewardsAndPanelsTests
         Play.Do("wait 6");
         Assert.False(Play.Shown("Model_TryOn"));
         Assert.True(Host.Find("SkinBody/_list0").activeSelf);
+
+        Play.Do("tap top/shopBtn", "wait 1", "tap Panel_Shop/_tableList0/_itemList0/_buyBtn");
+        AndroidManager.SetPaidForTests(true);
+        Play.Do("tap Panel_Shop/_tableList1/_cellList1/_buyBtn", "tap Panel_Shop/_tableBtnList0", "tap Panel_Shop/_tableList0/_itemList0/_buyBtn");
+        PlayerPrefs.SetString("TRYON_ID", yesterday.Year + "-" + yesterday.Month + "-" + yesterday.Day);
+        Play.Do("restart", "tap Panel_Open/_confirmButtonImg", "wait 2", "restart", "tap Panel_Open/_confirmButtonImg", "wait 2");
+        Assert.True(Host.Find("Model_TryOn/cellList1").activeSelf);
+        Play.Do("tap Model_TryOn/btn", "wait 2");
+        Assert.Equal("+2", Play.Text("Model_SayBubble/_num"));
+        Assert.Equal("X3", Play.Text("_ballNumber"));
     }
 }

@@ -106,7 +106,7 @@ namespace TalroDor.BallX
                                 // then it matches what can be fired.
                                 if (LogicGame.GetInstance().isStable)
                                 {
-                                    Model_PlayerController.GetInstance().UpdateRemainBallNum(LogicGame.GetInstance().mShootExtraBallNum + extraShootBallStartGame);
+                                    Model_PlayerController.GetInstance().UpdateRemainBallNum(LogicGame.GetInstance().mShootExtraBallNum + 1);
                                 }
                             }
                             break;
