@@ -39,7 +39,10 @@ public class ContinueAndRowsTests
         for (int use = 0; use < 2; use++)
         {
             for (int turn = 0; turn < 20 && !Play.Shown("Model_RemoveRowBtn"); turn++) Play.Turn();
-            Assert.NotEqual(WarningType.small, Effect_DeadLine.instance.warningType);
+            Assert.Equal(WarningType.big, Effect_DeadLine.instance.warningType);
+            Play.Do("restart", "tap Panel_Open/_confirmButtonImg");
+            Assert.True(Play.Shown("Model_RemoveRowBtn"));
+            Assert.Equal(WarningType.big, Effect_DeadLine.instance.warningType);
             Play.Do("wait 1.6");
             Assert.Equal("Killing 3 Rows(4s)", Play.Text("Model_RemoveRowBtn/_tip"));
             int booms = Effect_Boom.instance.transform.childCount;

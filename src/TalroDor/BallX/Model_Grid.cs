@@ -412,7 +412,7 @@ namespace TalroDor.BallX
                     }
                     else if (temp.transform.position.y - middleDeadLine <= GameManager.GetInstance().mDeadLine)
                     {
-                        if (middleWarning == false && temp.type == HitType.brick)
+                        if (middleWarning == false && removeWarning == false && temp.type == HitType.brick)
                         {
                             middleWarning = true;
                             Effect_DeadLine.instance.ChangeType(WarningType.middle);
