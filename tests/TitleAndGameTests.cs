@@ -66,6 +66,8 @@ public class TitleAndGameTests
         Assert.True(int.Parse(Play.Text("mCurrentScoreTxt")) > score);
         Assert.Equal(brick.currentLife > 0, brick.gameObject.activeSelf);
         Play.Until(() => LogicGame.GetInstance().isStable);
+        Play.Do("wait 0.1");
+        Assert.InRange(Host.Find<UnityEngine.UI.Image>("_effectRing").rectTransform.anchoredPosition.y, 1f, 39f);
         Assert.Equal(3, LogicGame.GetInstance().turn);
         Assert.Contains(Play.Grid()[0], c => c == "3" || c == "6");
     }

@@ -28,11 +28,13 @@ namespace TalroDor.BallX
         private float _actionTime = 0.2f;
 
         private Image _effectRing;
+        private float _ringStartY;
         public EM_PC_Effect(RectTransform arm, RectTransform ball, Image effectRing)
         {
             _arm = arm;
             _ball = ball;
             _effectRing = effectRing;
+            _ringStartY = effectRing.rectTransform.anchoredPosition.y;
         }
 
         public void Init()
@@ -102,6 +104,7 @@ namespace TalroDor.BallX
             color.a = 0;
             _effectRing.color =color;
             _effectRing.transform.localScale = Vector3.zero;
+            _effectRing.rectTransform.anchoredPosition = new Vector2(_effectRing.rectTransform.anchoredPosition.x, _ringStartY);
         }
 
 
@@ -119,7 +122,8 @@ namespace TalroDor.BallX
             _effectRing.transform.DOScale(new Vector3(2.5f, 2.5f, 2.5f), time).SetEase(Ease.OutCubic).SetUpdate(true);
             _effectRing.DOFade(0, time).SetEase(Ease.OutCubic).SetUpdate(true).OnComplete(() =>
             {
-                // RingEnded fires before ResetRing puts the alpha and scale back to zero.
+                // RingEnded fires before ResetRing puts the alpha and scale back to zero and the ring
+                // back to its starting height.
                 if (RingEnded != null) RingEnded();
                 ResetRing();
             });
