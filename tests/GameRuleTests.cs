@@ -82,6 +82,32 @@ public class UtilsRules
         ObscuredPrefs.SetString("LAST_LOGIN", before.Year + "-" + before.Month + "-" + before.Day);
         Assert.Equal(10, (int)Utils.GetWatchGoldTimes());
         Assert.Equal(today, ObscuredPrefs.GetString("LAST_LOGIN"));
+
+        // Far west and far east of UTC: the count is kept all of the stored day and resets the next.
+        string localZone = Environment.GetEnvironmentVariable("TZ");
+        try
+        {
+            foreach (string zone in new[] { "Etc/GMT+12", "Etc/GMT-14" })
+            {
+                Zone(zone);
+                now = DateTime.Now;
+                ObscuredPrefs.SetString("LAST_LOGIN", now.Year + "-" + now.Month + "-" + now.Day);
+                ObscuredPrefs.SetInt("SHOP_GOLD_TIMES", 3);
+                Assert.Equal(3, (int)Utils.GetWatchGoldTimes());
+                before = now.AddDays(-1);
+                ObscuredPrefs.SetString("LAST_LOGIN", before.Year + "-" + before.Month + "-" + before.Day);
+                Assert.Equal(10, (int)Utils.GetWatchGoldTimes());
+            }
+        }
+        finally { Zone(localZone); }
+    }
+
+    /// <summary>The local time zone as a new process in that zone would have it.</summary>
+    static void Zone(string zone)
+    {
+        Environment.SetEnvironmentVariable("TZ", zone);
+        TimeZoneInfo.ClearCachedData();
+        typeof(TimeZone).GetMethod("ResetTimeZone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
     }
 }
 

@@ -213,12 +213,6 @@ namespace TalroDor.BallX
             // today.
             TimeSpan span = now - prevTime;
 
-            TimeZone local = TimeZone.CurrentTimeZone;
-            TimeSpan localOffset = local.GetUtcOffset(now);
-            // Removing the local UTC offset moves the day boundary. Example: at UTC+8 the count
-            // resets at 08:00 local time on the next day rather than at midnight.
-            span = span - localOffset;
-
             if (span.Days >= 1)
             {
                 ObscuredPrefs.SetString(PLAYER_PREFS_LAST_LOGIN, now.Year + "-" + now.Month + "-" + now.Day);
