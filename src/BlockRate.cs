@@ -69,9 +69,9 @@ public class BlockRate{
                 u.blcokNum = UnityEngine.Random.Range(rateDetailList[i].blockMin, rateDetailList[i].blockMax + 1);
                 u.doubleNum = UnityEngine.Random.Range(rateDetailList[i].doubleNumMin, rateDetailList[i].doubleNumMax + 1);
         
-                // Random.Range(0,100) gives 0 to 99 and is compared with <=. A rate of 30 is true
-                // 31 times in 100, and a rate of 0 still passes 1 time in 100.
-                u.doubleRate = UnityEngine.Random.Range(0, 100) <= rateDetailList[i].doubleRate;
+                // Random.Range(0,100) gives 0 to 99 and is compared with <. A rate of 30 is true
+                // 30 times in 100, and a rate of 0 never passes.
+                u.doubleRate = UnityEngine.Random.Range(0, 100) < rateDetailList[i].doubleRate;
                 u.doubleRateTimes = rateDetailList[i].doubleRateTimes;
                 break;
             }

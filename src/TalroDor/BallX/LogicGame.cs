@@ -185,7 +185,10 @@ namespace TalroDor.BallX
                 SNKDebuger.Log("超时，进入下一轮");
                 _ballList = new List<Model_Ball>();
                 _tempShootExtraBallNum = 0;
+                turn++;
                 _grid.MoveDown();
+                mShootExtraBallNum += _addShootBall;
+                _addShootBall = 0;
             };
 
             Debug.Log("初始化游戏");

@@ -160,7 +160,7 @@ namespace TalroDor.BallX
 				Model_PlayerController.GetInstance ().UpdateRemainBallNum ((int)LogicGame.GetInstance ().mShootExtraBallNum + 1);
 			}
 
-			// When the intro slide is still running, it is cut short and the button is sent
+			// When the intro slide is still running, it is cut short and the button panel is sent
 			// straight to its resting height.
 			if (watchGiveBallFlow && watchGiveBallTweener != null)
 			{
@@ -168,7 +168,7 @@ namespace TalroDor.BallX
 				watchGiveBallTweener.Kill ();
 				watchGiveBallTweener = null;
 
-				watchGiveBallTweener = watchBtn.transform.DOMoveY (watchCore.y, 1f).SetUpdate (true);
+				watchGiveBallTweener = BtnPanel.transform.DOMoveY (watchCore.y, 1f).SetUpdate (true);
 			}
 		}
 

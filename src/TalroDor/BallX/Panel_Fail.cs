@@ -101,7 +101,7 @@ namespace TalroDor.BallX
                     AndroidManager.ShowVideoAds((success) =>
                     {
                         //奖励金币
-                        AddGold("watch");
+                        if (success) AddGold("watch");
                     });
                     PlayerPrefs.SetInt("PlayTimes", 0);
                 }
