@@ -66,7 +66,7 @@ public class BlockRate{
             {
                 // Integer Random.Range excludes its upper bound, so the +1 makes the max
                 // inclusive. For "2-4", this gives 2, 3 or 4.
-                u.blcokNum = UnityEngine.Random.Range(rateDetailList[i].blockMin, rateDetailList[i].blockMax + 1);
+                u.blockNum = UnityEngine.Random.Range(rateDetailList[i].blockMin, rateDetailList[i].blockMax + 1);
                 u.doubleNum = UnityEngine.Random.Range(rateDetailList[i].doubleNumMin, rateDetailList[i].doubleNumMax + 1);
         
                 // Random.Range(0,100) gives 0 to 99 and is compared with <. A rate of 30 is true

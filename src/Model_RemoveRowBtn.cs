@@ -56,7 +56,7 @@ public class Model_RemoveRowBtn:MonoBehaviour {
 	private void RemoveBlock() {
 		LogicGame.GetInstance().removeWarning--;
 		Umeng.Analytics.Event("break_click");
-		Model_Grid.instance.RemoveWaringing();
+		Model_Grid.instance.RemoveWarning();
 	}
 
 	public void Hide()

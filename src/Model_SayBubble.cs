@@ -27,14 +27,14 @@ public class Model_SayBubble : MonoBehaviour {
 		_rect = transform as RectTransform;
 		_rect.localScale = Vector3.zero;
 		// Tapping the video bubble clears the warning rows directly, with no ad call here.
-		ActiveButton (_video).click = ShowDistroyVideo;
+		ActiveButton (_video).click = ShowDestroyVideo;
 	}
 
-	void ShowDistroyVideo(MyButton btn)
+	void ShowDestroyVideo(MyButton btn)
 	{
 		Hide ();
-		Debug.Log ("ShowDistroyVideo");
-		Model_Grid.instance.RemoveWaringing();
+		Debug.Log ("ShowDestroyVideo");
+		Model_Grid.instance.RemoveWarning();
 	}
 	public static void ShowTip(SayType type,int num)
 	{

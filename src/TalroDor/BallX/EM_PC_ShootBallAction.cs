@@ -73,7 +73,7 @@ namespace TalroDor.BallX
         /// <summary>
         /// 重置player位置
         /// </summary>
-        public void RestPlayerLocaiton()
+        public void ResetPlayerLocation()
         {
             if (!_usePlayerMove) return;
             _playerRectTrans.anchoredPosition = new Vector2(_playerStartPosition.x, _playerStartPosition.y);

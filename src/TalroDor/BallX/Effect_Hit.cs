@@ -89,7 +89,7 @@ namespace TalroDor.BallX
             });
         }
 
-        IEnumerator RotateRount()
+        IEnumerator RotateRound()
         {
             var tempTime = 0.2f * _randomScale;
             _itemContainer.DORotate(new Vector3(0, 0, -30), tempTime).SetUpdate(true);

@@ -37,7 +37,7 @@ public struct RateDetail
 }
 public struct BlockRateDetail
 {
-    public int blcokNum;
+    public int blockNum;
     public int doubleNum;//加倍率
     public bool doubleRate;//加倍概率
     public int doubleRateTimes;//多少出现一次

@@ -129,7 +129,7 @@ namespace TalroDor.BallX
         /// <summary>
         /// rectSize is the full side of a square centred on rectPosition; z is ignored.
         /// </summary>
-        public static bool CheckHitRect(Vector3 rectPosition, float rectSize, Vector3 circlePostion, float circleRange)
+        public static bool CheckHitRect(Vector3 rectPosition, float rectSize, Vector3 circlePosition, float circleRange)
         {
             RectCollider r1 = new RectCollider();
             r1.minX = rectPosition.x - 0.5f * rectSize;
@@ -139,8 +139,8 @@ namespace TalroDor.BallX
             r1.maxY = rectPosition.y + 0.5f * rectSize;
 
             CircleCollider circle = new CircleCollider();
-            circle.x = circlePostion.x;
-            circle.y = circlePostion.y;
+            circle.x = circlePosition.x;
+            circle.y = circlePosition.y;
             circle.r = circleRange;
 
             bool isHit = r1.CheckHit(circle);
@@ -149,7 +149,7 @@ namespace TalroDor.BallX
             return isHit;
         }
 
-        public static bool CheckHitCircle(Vector3 hittedBallPosition, float hittedBallRange, Vector3 hitBallPosition, float hitBallRage)
+        public static bool CheckHitCircle(Vector3 hittedBallPosition, float hittedBallRange, Vector3 hitBallPosition, float hitBallRange)
         {
             CircleCollider hittedBall = new CircleCollider();
 
@@ -160,7 +160,7 @@ namespace TalroDor.BallX
             CircleCollider c2 = new CircleCollider();
             c2.x = hitBallPosition.x;
             c2.y = hitBallPosition.y;
-            c2.r = hitBallRage;
+            c2.r = hitBallRange;
 
             bool isHit = hittedBall.CheckHit(c2);
             hittedBall = null;

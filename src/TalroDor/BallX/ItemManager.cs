@@ -28,8 +28,8 @@ namespace TalroDor.BallX
         /// </summary>
         private void CoreData()
         {
-            Time.timeScale = Utils.VAULE_TIME_SCALE;
-            shootDelay = Utils.VAULE_SHOOT_DELAY;
+            Time.timeScale = Utils.VALUE_TIME_SCALE;
+            shootDelay = Utils.VALUE_SHOOT_DELAY;
             extraShootBallStartGame = 0;
             extraShootBallEachTurn = 0;
         }
@@ -59,7 +59,7 @@ namespace TalroDor.BallX
                         case ItemEffectType.shoot_rate:
                             // A shoot_rate of 20 gives delay times 0.8, so 20% faster fire; 100 or
                             // more brings the delay to zero or below.
-                            shootDelay = Utils.VAULE_SHOOT_DELAY * (1 - (0.01f * effectProperty.value));
+                            shootDelay = Utils.VALUE_SHOOT_DELAY * (1 - (0.01f * effectProperty.value));
                             break;
                         case ItemEffectType.extra_balls_game_star:
                             extraShootBallStartGame += effectProperty.value;
@@ -70,7 +70,7 @@ namespace TalroDor.BallX
                         case ItemEffectType.add_speed:
                             // add_speed speeds the whole game: 10 gives 1.1 times the base time
                             // scale.
-                            Time.timeScale = Utils.VAULE_TIME_SCALE * (1 + (0.01f * effectProperty.value));
+                            Time.timeScale = Utils.VALUE_TIME_SCALE * (1 + (0.01f * effectProperty.value));
                             break;
                     }
                 }
@@ -94,7 +94,7 @@ namespace TalroDor.BallX
                     switch (effectProperty.type)
                     {
                         case ItemEffectType.shoot_rate:
-                            shootDelay = Utils.VAULE_SHOOT_DELAY * (1 - (0.01f * effectProperty.value));
+                            shootDelay = Utils.VALUE_SHOOT_DELAY * (1 - (0.01f * effectProperty.value));
                             break;
                         case ItemEffectType.extra_balls_game_star:
                             extraShootBallStartGame += effectProperty.value;
@@ -114,7 +114,7 @@ namespace TalroDor.BallX
                             extraShootBallEachTurn += effectProperty.value;
                             break;
                         case ItemEffectType.add_speed:
-                            Time.timeScale = Utils.VAULE_TIME_SCALE * (1 + (0.01f * effectProperty.value));
+                            Time.timeScale = Utils.VALUE_TIME_SCALE * (1 + (0.01f * effectProperty.value));
                             Debug.Log(Time.timeScale);
                             break;
                     }

@@ -147,10 +147,10 @@ namespace TalroDor.BallX
                     // The give-ball button animation is on from turn 3 and off from turn 8.
                     if (turn == 3)
                     {
-                        Model_Background.instance.AcitveWatchGiveBallAnimation(true);
+                        Model_Background.instance.ActiveWatchGiveBallAnimation(true);
                     }else if (turn ==8)
                     {
-                        Model_Background.instance.AcitveWatchGiveBallAnimation(false);
+                        Model_Background.instance.ActiveWatchGiveBallAnimation(false);
                     }
                     _grid.MoveDown();
                     mShootExtraBallNum += _addShootBall;
@@ -201,7 +201,7 @@ namespace TalroDor.BallX
             _ballList = new List<Model_Ball>();
             _grid = grid;
             _grid.isMoving = false;
-            Model_Background.instance.AcitveWatchGiveBallAnimation(false);
+            Model_Background.instance.ActiveWatchGiveBallAnimation(false);
             CheckCouldTryOn();
             // With saved data, the score and ball fields keep their loaded values; only a fresh
             // game resets them.

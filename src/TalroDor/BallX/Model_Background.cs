@@ -98,7 +98,7 @@ namespace TalroDor.BallX
 				watchGoldBtn.gameObject.SetActive (true);
 			}
 
-			AcitveWatchGiveBallAnimation (false);
+			ActiveWatchGiveBallAnimation (false);
 
             ActiveButton(watchBtn).click = (btn) =>
 			{
@@ -117,12 +117,12 @@ namespace TalroDor.BallX
 				{
 					ObscuredPrefs.SetInt ("1024-WATCH_FIRST_ID", 1);
 
-					WatchVedioGiveBalls ();
+					WatchVideoGiveBalls ();
 				}
 				else
 				{
 					AndroidManager.ShowVideoAds (delegate(bool finish) {
-						WatchVedioGiveBalls ();
+						WatchVideoGiveBalls ();
 					});
 				}
 			};
@@ -138,7 +138,7 @@ namespace TalroDor.BallX
 		/// Uses up one watch and adds one extra shot ball. The count is clamped at 0, so the label
 		/// never shows a negative number.
 		/// </summary>
-		private void WatchVedioGiveBalls()
+		private void WatchVideoGiveBalls()
 		{
 			watchTimes--;
 
@@ -191,7 +191,7 @@ namespace TalroDor.BallX
             {
                 watchGiveBallFlow = true;
 
-                AcitveWatchGiveBallAnimation (false);
+                ActiveWatchGiveBallAnimation (false);
 
                 PlayerPrefs.SetInt(id, 1);
                 PlayerPrefs.Save();
@@ -202,7 +202,7 @@ namespace TalroDor.BallX
                 watchGiveBallTweener = BtnPanel.transform.DOMoveX (watchCore.x, 0.5f).SetUpdate (true).SetEase (Ease.OutBack).OnComplete (() => {
                     watchGiveBallTweener = BtnPanel.transform.DOMoveY (watchCore.y, 1f).SetUpdate (true).SetDelay (5f).OnStart (() => {
                         // When a watch has already cleared the flag, this delayed drop is
-                        // cancelled, because WatchVedioGiveBalls has started its own.
+                        // cancelled, because WatchVideoGiveBalls has started its own.
                         if(!watchGiveBallFlow)
                         {
                             watchGiveBallTweener.Kill ();
@@ -222,7 +222,7 @@ namespace TalroDor.BallX
             }
         }
 
-		public void AcitveWatchGiveBallAnimation(bool active)
+		public void ActiveWatchGiveBallAnimation(bool active)
 		{
 			if (watchGiveBallAni == null) {
                 watchGiveBallAni = watchBtn.gameObject.GetComponent<Animator>();

@@ -85,7 +85,7 @@ namespace TalroDor.BallX
 		private void DropThisBall()
 		{
 			_hitGround = true;
-			_controller.ChangeToRigibodyMode (Direction);
+			_controller.ChangeToRigidbodyMode (Direction);
 			LogicGame.GetInstance ().RemoveBallFromList (this);
 		}
 
@@ -522,15 +522,15 @@ namespace TalroDor.BallX
 		{
 			// Pooled balls are reset both when enabled and when disabled, so no stuck timer or
 			// last brick carries over to the next flight.
-			RestData (); 
+			ResetData (); 
 		}
 
 		void OnDisable ()
 		{
-			RestData ();
+			ResetData ();
 		}
 
-		public void RestData()
+		public void ResetData()
 		{
 			timer = 0;
 			_lastHitBlock = null;

@@ -26,7 +26,7 @@ namespace TalroDor.BallX
 		/// Plays the landing effect, grows and fades out over 0.5s and then deactivates. direction
 		/// is not used.
 		/// </summary>
-		public void ChangeToRigibodyMode(Vector3 direction)
+		public void ChangeToRigidbodyMode(Vector3 direction)
 		{
 			//球变大小,不下掉
 			transform.DOScale(2f,0.5f).SetEase(Ease.OutBack);

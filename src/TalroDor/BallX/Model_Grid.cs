@@ -136,13 +136,13 @@ namespace TalroDor.BallX
             _diamondLoc = -1;
             if (_lastTurn % 10 == 0)
             {
-                int goadRate = 50;
+                int goldRate = 50;
                 if (_lastTurn <= 50)
                 {
                     //前50轮1%到50%概率生成
-                    goadRate = _lastTurn;
+                    goldRate = _lastTurn;
                 }
-                if (goadRate >= UnityEngine.Random.Range(0, 100))
+                if (goldRate >= UnityEngine.Random.Range(0, 100))
                 {
                     _diamondLoc = Input[0];
                     Input.RemoveAt(0);
@@ -151,7 +151,7 @@ namespace TalroDor.BallX
 
             //获取Block生成的个数
             BlockRateDetail detail = BlockRate.action(_lastTurn);
-            int randomNum = detail.blcokNum;
+            int randomNum = detail.blockNum;
             _doubleNum = detail.doubleNum;
             _isDouble = detail.doubleRate;
             _doubleRateTimes = detail.doubleRateTimes;
@@ -262,7 +262,7 @@ namespace TalroDor.BallX
         }
 
         //生成方块
-        public Transform Swapn(int column)
+        public Transform Spawn(int column)
         {
             Transform child = null;
             child = _pool.Spawn("Square");
@@ -483,7 +483,7 @@ namespace TalroDor.BallX
             ClearText.SetActive(false);
         }
 
-        public void RemoveWaringing()
+        public void RemoveWarning()
         {
             Effect_Boom.instance.Show();
             //消除底部3行

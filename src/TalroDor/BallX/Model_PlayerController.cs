@@ -99,7 +99,7 @@ namespace TalroDor.BallX
 			_moveDone = true;
             _effect.Init();
             shootAction.InitData();
-            shootAction.RestPlayerLocaiton();
+            shootAction.ResetPlayerLocation();
         }
 
 		public void Init()

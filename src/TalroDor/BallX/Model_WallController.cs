@@ -44,7 +44,7 @@ namespace TalroDor.BallX
 				return bottomWall.transform.position.y;
 			}
 		}
-		private bool _createFoolrBox = false;
+		private bool _createFloorBox = false;
 		private AAB2 _floorBox;
 		/// <summary>
 		/// Built once on first read and then cached. If the floor moves later through SetDeadLine,
@@ -52,8 +52,8 @@ namespace TalroDor.BallX
 		/// </summary>
 		public AAB2 floorBox {
 			get{ 
-				if (!_createFoolrBox) {
-					_createFoolrBox = true;
+				if (!_createFloorBox) {
+					_createFloorBox = true;
 					Vector3 pos =  bottomWall.transform.position;
 					// Collider size and offset are in layout units. Scaling by Screen.width / 720
 					// turns them into world units, so on a 1080-wide screen a 90 high floor spans
@@ -65,12 +65,12 @@ namespace TalroDor.BallX
 				return _floorBox;
 			}
 		}
-		private bool _createleftWall;
+		private bool _createLeftWall;
 		private AAB2 _leftWall;
 		public AAB2 leftWallBox {
 			get{ 
-				if (!_createleftWall) {
-					_createleftWall = true;
+				if (!_createLeftWall) {
+					_createLeftWall = true;
 					Vector3 pos =  leftWall.transform.position;
 					Vector3 p1 = new Vector3 (pos.x - 0.5f * leftWall.size.x * _screenScale + leftWall.offset.x * _screenScale, pos.y - 0.5f * leftWall.size.y * _screenScale+ leftWall.offset.y * _screenScale, 0);
 					Vector3 p2 = new Vector3 (pos.x + 0.5f * leftWall.size.x * _screenScale + leftWall.offset.x * _screenScale, pos.y + 0.5f * leftWall.size.y * _screenScale+ leftWall.offset.y * _screenScale, 0);
@@ -125,9 +125,9 @@ namespace TalroDor.BallX
 			_screenScale = Screen.width / 720f;
 			// The lazy boxes are reset here so they are built after the walls are placed in Start;
 			// reading them before Start uses the layout from the scene.
-			_createFoolrBox = false;
+			_createFloorBox = false;
 			_createRightWall = false;
-			_createleftWall = false;
+			_createLeftWall = false;
 			_createTopWall = false;
 			_screen = Util.GetScreenSize ();
 			SetVertical (leftWall, true);

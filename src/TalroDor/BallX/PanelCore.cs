@@ -46,7 +46,7 @@ namespace TalroDor.BallX
             }
         }
 
-        protected virtual void PrePareOpen()
+        protected virtual void PrepareOpen()
         {
         }
 
@@ -56,7 +56,7 @@ namespace TalroDor.BallX
 
         public void Open(bool showBackground, bool pauseGame)
         {
-            PrePareOpen();
+            PrepareOpen();
             if (showBackground)
             {
                 Panel_BG.Show();

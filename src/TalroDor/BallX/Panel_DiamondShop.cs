@@ -30,7 +30,7 @@ namespace TalroDor.BallX
             UpdateGold();
         }
 
-        protected override void PrePareOpen()
+        protected override void PrepareOpen()
         {
             // diamondDetailList needs at least as many entries as _cellList.
             for (int i = 0; i < _cellList.Length; i++)

@@ -77,9 +77,9 @@ namespace TalroDor.BallX
             AndroidManager.ShowMoreGamesAds();
         }
 
-        public void OpenPanel(int currentScore, int bestSocre)
+        public void OpenPanel(int currentScore, int bestScore)
         {
-            _bestTxt.text = string.Empty + bestSocre;
+            _bestTxt.text = string.Empty + bestScore;
             _currentTxt.text = string.Empty + currentScore;
             // When the rating prompt is shown, no ad plays and PlayTimes is left unchanged.
             _showRateUS = Rate.instance.CheckOut();

@@ -66,7 +66,7 @@ namespace TalroDor.BallX
             UpdateGold();
         }
 
-        protected override void PrePareOpen()
+        protected override void PrepareOpen()
         {
             // Every open resets to the item tab.
             _type = ShopType.item;

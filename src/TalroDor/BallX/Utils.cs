@@ -8,9 +8,9 @@ namespace TalroDor.BallX
     {
         public static readonly ObscuredFloat TIME_TO_CONSIDER_BEING_STUCK = 10f;
 
-        public static readonly ObscuredFloat VAULE_TIME_SCALE = 1f;
+        public static readonly ObscuredFloat VALUE_TIME_SCALE = 1f;
 
-        public static readonly ObscuredFloat VAULE_SHOOT_DELAY = 0.1f;
+        public static readonly ObscuredFloat VALUE_SHOOT_DELAY = 0.1f;
 
         public static readonly ObscuredInt VALUE_SPEED_BALL = 8;
 
@@ -171,7 +171,7 @@ namespace TalroDor.BallX
             }
         }
 
-        public static ObscuredInt CosetWatchGoldTimes()
+        public static ObscuredInt CostWatchGoldTimes()
         {
             // Always stores and returns 99998, whatever the stored count was.
             int times = 99999;
