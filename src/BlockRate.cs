@@ -29,9 +29,9 @@ public class BlockRate{
     /// table after that call are not seen.
     /// </summary>
     static RateDetail[] rateDetailList = null;
-    public static BlockRateDetail action(int lastTurn) {
+    public static BlockRateDetail GetDetail(int lastTurn) {
  
-        BlockRateDetail u = new BlockRateDetail();
+        BlockRateDetail detail = new BlockRateDetail();
 
         int count = rate.Length;
 
@@ -42,18 +42,18 @@ public class BlockRate{
             for (int i = 0; i < count; i++) {
                 // Every entry needs exactly five comma fields, and the second and third must be
                 // "a-b" pairs. Otherwise int.Parse or the indexing throws.
-                string[] parment = rate[i].Split(',');
+                string[] fields = rate[i].Split(',');
                 rateDetailList[i] = new RateDetail();
-                rateDetailList[i].turnMax = int.Parse(parment[0]);
-                string[] strBlock = parment[1].Split('-');
+                rateDetailList[i].turnMax = int.Parse(fields[0]);
+                string[] strBlock = fields[1].Split('-');
                 rateDetailList[i].blockMin = int.Parse(strBlock[0]);
                 rateDetailList[i].blockMax = int.Parse(strBlock[1]);
-                strBlock = parment[2].Split('-');
+                strBlock = fields[2].Split('-');
                 rateDetailList[i].doubleNumMin = int.Parse(strBlock[0]);
                 rateDetailList[i].doubleNumMax = int.Parse(strBlock[1]);
-                rateDetailList[i].doubleRate = int.Parse(parment[3]);
+                rateDetailList[i].doubleRate = int.Parse(fields[3]);
 
-                rateDetailList[i].doubleRateTimes = int.Parse(parment[4]);
+                rateDetailList[i].doubleRateTimes = int.Parse(fields[4]);
 
             }
         }
@@ -66,18 +66,18 @@ public class BlockRate{
             {
                 // Integer Random.Range excludes its upper bound, so the +1 makes the max
                 // inclusive. For "2-4", this gives 2, 3 or 4.
-                u.blockNum = UnityEngine.Random.Range(rateDetailList[i].blockMin, rateDetailList[i].blockMax + 1);
-                u.doubleNum = UnityEngine.Random.Range(rateDetailList[i].doubleNumMin, rateDetailList[i].doubleNumMax + 1);
+                detail.blockNum = UnityEngine.Random.Range(rateDetailList[i].blockMin, rateDetailList[i].blockMax + 1);
+                detail.doubleNum = UnityEngine.Random.Range(rateDetailList[i].doubleNumMin, rateDetailList[i].doubleNumMax + 1);
         
                 // Random.Range(0,100) gives 0 to 99 and is compared with <. A rate of 30 is true
                 // 30 times in 100, and a rate of 0 never passes.
-                u.doubleRate = UnityEngine.Random.Range(0, 100) < rateDetailList[i].doubleRate;
-                u.doubleRateTimes = rateDetailList[i].doubleRateTimes;
+                detail.doubleRate = UnityEngine.Random.Range(0, 100) < rateDetailList[i].doubleRate;
+                detail.doubleRateTimes = rateDetailList[i].doubleRateTimes;
                 break;
             }
         }
         
-        return u;
+        return detail;
     }
 
 }

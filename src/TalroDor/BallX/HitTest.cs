@@ -131,20 +131,20 @@ namespace TalroDor.BallX
         /// </summary>
         public static bool CheckHitRect(Vector3 rectPosition, float rectSize, Vector3 circlePosition, float circleRange)
         {
-            RectCollider r1 = new RectCollider();
-            r1.minX = rectPosition.x - 0.5f * rectSize;
-            r1.minY = rectPosition.y - 0.5f * rectSize;
+            RectCollider rect = new RectCollider();
+            rect.minX = rectPosition.x - 0.5f * rectSize;
+            rect.minY = rectPosition.y - 0.5f * rectSize;
 
-            r1.maxX = rectPosition.x + 0.5f * rectSize;
-            r1.maxY = rectPosition.y + 0.5f * rectSize;
+            rect.maxX = rectPosition.x + 0.5f * rectSize;
+            rect.maxY = rectPosition.y + 0.5f * rectSize;
 
             CircleCollider circle = new CircleCollider();
             circle.x = circlePosition.x;
             circle.y = circlePosition.y;
             circle.r = circleRange;
 
-            bool isHit = r1.CheckHit(circle);
-            r1 = null;
+            bool isHit = rect.CheckHit(circle);
+            rect = null;
             circle = null;
             return isHit;
         }
@@ -157,14 +157,14 @@ namespace TalroDor.BallX
             hittedBall.y = hittedBallPosition.y;
             hittedBall.r = hittedBallRange;
 
-            CircleCollider c2 = new CircleCollider();
-            c2.x = hitBallPosition.x;
-            c2.y = hitBallPosition.y;
-            c2.r = hitBallRange;
+            CircleCollider hitBall = new CircleCollider();
+            hitBall.x = hitBallPosition.x;
+            hitBall.y = hitBallPosition.y;
+            hitBall.r = hitBallRange;
 
-            bool isHit = hittedBall.CheckHit(c2);
+            bool isHit = hittedBall.CheckHit(hitBall);
             hittedBall = null;
-            c2 = null;
+            hitBall = null;
             return isHit;
         }
 

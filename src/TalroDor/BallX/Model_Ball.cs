@@ -37,7 +37,7 @@ namespace TalroDor.BallX
 		private float timer = 0;
 		private Vector3 lastPosition = Vector3.zero;
 		private bool _isExtraBall;
-		private float _speedSlow;
+		private float _stepLength;
 		private Model_Cell _lastHitBlock;
 		private Vector3 _lastHitDirection;
 		private Vector3 _lastHitPosition;
@@ -99,8 +99,8 @@ namespace TalroDor.BallX
 			// timer counts the time since the last brick or pickup hit. It is the input for the
 			// stuck check in ChangeNewDirection.
 			timer += Time.fixedDeltaTime;
-			_speedSlow = Time.fixedDeltaTime * Speed;
-			_trans.position += Direction * _speedSlow;
+			_stepLength = Time.fixedDeltaTime * Speed;
+			_trans.position += Direction * _stepLength;
 
 			// The floor check comes before the grid check, so a ball that has landed this step
 			// never hits a brick.
@@ -202,7 +202,7 @@ namespace TalroDor.BallX
 					// Steps forward from the last position in half-step moves, at most 3 times, to
 					// find the spot just before contact. That pulls back a ball that has gone into
 					// the brick.
-					float small = _speedSlow * 0.5f;
+					float small = _stepLength * 0.5f;
 					int count = 3;
 					Vector3 pos = lastPosition + Direction * small;
 					while (!flag && count > 0)

@@ -114,10 +114,10 @@ namespace TalroDor.BallX
                 _lastTurn++;
             }
             //创造数字0 到 6的容器
-            List<int> Input = new List<int>();
+            List<int> columns = new List<int>();
             for (column = minColumn; column <= maxColumn; column++)
             {
-                Input.Add(column);
+                columns.Add(column);
             }
             //容器随机
             System.Random ran = new System.Random(Guid.NewGuid().GetHashCode());
@@ -125,13 +125,13 @@ namespace TalroDor.BallX
             //特殊块位置
             // 产生球的位置不可重复.
             _ballLoc = ran.Next(minColumn, maxColumn + 1);
-            Input.Remove(_ballLoc);
+            columns.Remove(_ballLoc);
 
             //金币位置每十轮生成一个
             List<int> temp = new List<int>();
-            foreach (int n in Input)
+            foreach (int n in columns)
                 temp.Insert(ran.Next(temp.Count + 1), n);
-            Input = temp;
+            columns = temp;
             temp = null;
             _diamondLoc = -1;
             if (_lastTurn % 10 == 0)
@@ -144,23 +144,23 @@ namespace TalroDor.BallX
                 }
                 if (goldRate >= UnityEngine.Random.Range(0, 100))
                 {
-                    _diamondLoc = Input[0];
-                    Input.RemoveAt(0);
+                    _diamondLoc = columns[0];
+                    columns.RemoveAt(0);
                 }
             }
 
             //获取Block生成的个数
-            BlockRateDetail detail = BlockRate.action(_lastTurn);
+            BlockRateDetail detail = BlockRate.GetDetail(_lastTurn);
             int randomNum = detail.blockNum;
             _doubleNum = detail.doubleNum;
             _isDouble = detail.doubleRate;
             _doubleRateTimes = detail.doubleRateTimes;
             //获取当前容器长度
-            Len = Input.Count;
+            Len = columns.Count;
             //删除不需要的容器行数长度
             if (randomNum < Len)
             {
-                Input.RemoveRange(randomNum, Len - randomNum);
+                columns.RemoveRange(randomNum, Len - randomNum);
             }
 
 
@@ -168,12 +168,12 @@ namespace TalroDor.BallX
             List<int> doubleLocs = new List<int>();            
             if (_isDouble)
             {
-                Len = Input.Count;
+                Len = columns.Count;
                 _doubleNum = Len < _doubleNum ? Len : _doubleNum;
 
                 for (column = 0; column < _doubleNum; column++)
                 {
-                    doubleLocs.Add(Input[column]);
+                    doubleLocs.Add(columns[column]);
                 }
             }
 
@@ -192,7 +192,7 @@ namespace TalroDor.BallX
                 {
                     child = _pool.Spawn("Coin");
                 }
-                else if (Input.Contains(column))
+                else if (columns.Contains(column))
                 {
                     if (doubleLocs.Contains(column))
                     {
@@ -371,9 +371,9 @@ namespace TalroDor.BallX
             bool removeWarning = false;
             bool middleWarning = false;
             float DurationTime = 0.3f;
-            float DeleteBlock;
+            float brickCount;
             #region 判断是否有行被删除
-            DeleteBlock = 0;
+            brickCount = 0;
             for (i = 0; i <= maxColumn; i++)
             {
                 Len = mMap[i].Count;
@@ -382,7 +382,7 @@ namespace TalroDor.BallX
                     temp = mMap[i][j];
                     if (temp.type == HitType.brick)
                     {
-                        DeleteBlock++;
+                        brickCount++;
                     }
                     // 游戏结束
                     if (temp.transform.position.y - deadLine <= GameManager.GetInstance().mDeadLine)
@@ -440,7 +440,7 @@ namespace TalroDor.BallX
 
             #endregion
             //清空所有块时播放烟花特效
-            if(DeleteBlock <= 0)
+            if(brickCount <= 0)
             {
                 StartCoroutine(ParticlesOpen());
                 IsClearAll = true;
@@ -487,7 +487,7 @@ namespace TalroDor.BallX
         {
             Effect_Boom.instance.Show();
             //消除底部3行
-            int Input = 3;
+            int rows = 3;
             int i, j, Len;
             Model_Cell temp;
             float currentMaxPositionY = float.MaxValue;
@@ -512,7 +512,7 @@ namespace TalroDor.BallX
                     if (temp.type == HitType.brick)
                     {
                         //在下3行消失
-                        if (temp.transform.localPosition.y < (Input - 0.2f) * _cellSize.y + currentMaxPositionY)
+                        if (temp.transform.localPosition.y < (rows - 0.2f) * _cellSize.y + currentMaxPositionY)
                         {
                             RemoveCell(temp);
                         }
@@ -578,18 +578,18 @@ namespace TalroDor.BallX
             Transform child;
 
             string warningType = list[list.Length - 2];
-            WarningType warningType1 = WarningType.small;
+            WarningType warning = WarningType.small;
             if (warningType == "middle")
             {
-                warningType1 = WarningType.middle;
+                warning = WarningType.middle;
             }
             else if (warningType == "big")
             {
-                warningType1 = WarningType.big;
+                warning = WarningType.big;
                 Model_RemoveRowBtn.instance.Show();
             }
 
-            Effect_DeadLine.instance.ChangeType(warningType1);
+            Effect_DeadLine.instance.ChangeType(warning);
 
             for (i = 0; i < Len; i++)
             {

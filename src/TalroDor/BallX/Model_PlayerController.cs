@@ -158,12 +158,12 @@ namespace TalroDor.BallX
                 if ((int)ItemManager.instance.extraShootBallEachTurn > 0)
                 {
                     int direction = 1;
-                    float sceenRate = 150f;
+                    float spread = 150f;
                     Vector3 startLocation = new Vector3(aimStartPosition.x + shootAction.playerOffsetX, aimStartPosition.y, aimStartPosition.z);
                     Vector3 touchLocation = new Vector3(touchPosition.x, touchPosition.y, 0);
                     for (int i = 0; i < (int)ItemManager.instance.extraShootBallEachTurn; i++)
                     {
-                        touchLocation.x += direction * i * sceenRate;
+                        touchLocation.x += direction * i * spread;
                         Transform child = _pool.Spawn("Model_Ball");
                         child.SetParent(_ballContainer);
                         child.localPosition = new Vector3(shootAction.playerOffsetXScale, 0, 0);

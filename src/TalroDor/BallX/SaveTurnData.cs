@@ -65,17 +65,17 @@ namespace TalroDor.BallX
             {
                 string[] dataStr = (string.Empty + save).Split('@');
                 LogicGame logic = LogicGame.GetInstance();
-                string[] dataStr0 = dataStr[0].Split('-');
-                logic.turn = int.Parse(dataStr0[0]);
-                logic.mShootExtraBallNum = int.Parse(dataStr0[1]);
-                logic.removeWarning = int.Parse(dataStr0[2]);
-                logic.currentScore = int.Parse(dataStr0[3]);
-                Model_Background.instance.InitData(int.Parse(dataStr0[4]));
+                string[] turnData = dataStr[0].Split('-');
+                logic.turn = int.Parse(turnData[0]);
+                logic.mShootExtraBallNum = int.Parse(turnData[1]);
+                logic.removeWarning = int.Parse(turnData[2]);
+                logic.currentScore = int.Parse(turnData[3]);
+                Model_Background.instance.InitData(int.Parse(turnData[4]));
                 Model_Grid grid = Model_Grid.instance;
                 // The map part is split on '|' and handed to LoadMap, so it must match what
                 // SaveMap writes.
-                string[] dataStr1 = dataStr[1].Split('|');
-                grid.LoadMap(dataStr1);
+                string[] mapData = dataStr[1].Split('|');
+                grid.LoadMap(mapData);
                 hasData(true);
             }
             else

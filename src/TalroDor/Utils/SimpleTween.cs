@@ -9,10 +9,10 @@ namespace TalroDor.Utils
         /// Needs some MonoBehaviour on the same object to run the coroutine; the delay here
         /// defaults to 0, unlike the coroutine's default of 1.
         /// </summary>
-        public static void DOMove(this Transform transform, Vector3 startPosition, Vector3 endposition, float time = 1f, float delay = 0f)
+        public static void DOMove(this Transform transform, Vector3 startPosition, Vector3 endPosition, float time = 1f, float delay = 0f)
         {
             MonoBehaviour monoB = transform.GetComponent<MonoBehaviour>();
-            monoB.StartCoroutine(DOMoveCoroutine(transform, startPosition, endposition, time, delay));
+            monoB.StartCoroutine(DOMoveCoroutine(transform, startPosition, endPosition, time, delay));
         }
 
         public static IEnumerator DOMoveCoroutine(Transform transform, Vector3 startPosition, Vector3 endPosition, float time = 1f, float delay = 1f)
