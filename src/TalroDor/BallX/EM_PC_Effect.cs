@@ -95,7 +95,7 @@ namespace TalroDor.BallX
             });
 
             // This always returns zero, whatever the tween timings are.
-            return 00f;
+            return 0f;
         }
 
         private void ResetRing()

@@ -55,12 +55,12 @@ namespace TalroDor.BallX
         /// </summary>
         private void ChangeAlpha(float alpha)
         {
-            var tempIndex = (int)Utils.currentBallType - 1;
-            if ((int)Utils.tryClothID - 1 >= 0)
+            var tempIndex = Utils.currentBallType - 1;
+            if (Utils.tryClothID - 1 >= 0)
             {
-                tempIndex = (int)Utils.tryClothID - 1;
+                tempIndex = Utils.tryClothID - 1;
             }
-            var tempColor = new Color(ColorManager.instance.ballColor.r, ColorManager.instance.ballColor.g, ColorManager.instance.ballColor.b, alpha); ;
+            var tempColor = new Color(ColorManager.instance.ballColor.r, ColorManager.instance.ballColor.g, ColorManager.instance.ballColor.b, alpha);
             _ring.GetComponent<Image>().color = tempColor;
             for (int i = 0; i < _ballList.Length; i++)
             {

@@ -89,7 +89,7 @@ namespace TalroDor.BallX
         void Awake()
         {
             AndroidManager.Create();
-            var m_SoundManager = SoundManager.GetInstance();
+            SoundManager.GetInstance();
 
             Application.targetFrameRate = 60;
 

@@ -83,7 +83,7 @@ namespace TalroDor.BallX
         /// </summary>
         public void UpdateEquipItemTryOn()
         {
-            var index = (int)Utils.tryClothID - 1;
+            var index = Utils.tryClothID - 1;
             CoreData();
             if (index >= 0)
             {

@@ -169,7 +169,7 @@ namespace TalroDor.BallX
         {
             Umeng.Analytics.Event("turn", turn + string.Empty);
             GameManager.GetInstance().mPanelFail.gameObject.SetActive(true);
-            GameManager.GetInstance().mPanelFail.OpenPanel((int)_currentScore, (int)_bestScore);
+            GameManager.GetInstance().mPanelFail.OpenPanel(_currentScore, _bestScore);
         }
 
         public void AddBallToList(Model_Ball ballModel)
@@ -213,8 +213,8 @@ namespace TalroDor.BallX
                     //从新开始游戏
                     _currentScore = 0;
                     _addShootBall = 0;
-                    removeWarning = (int)Utils.VALUE_REMOVE_ROW_TIMES;
-                    mShootExtraBallNum = GameManager.GetInstance().isInitShootBalls + (int)ItemManager.instance.extraShootBallStartGame;
+                    removeWarning = Utils.VALUE_REMOVE_ROW_TIMES;
+                    mShootExtraBallNum = GameManager.GetInstance().isInitShootBalls + ItemManager.instance.extraShootBallStartGame;
                     turn = 1;
                     _grid.CreateLine();
                     Effect_DeadLine.instance.ChangeType(WarningType.small);

@@ -157,7 +157,7 @@ namespace TalroDor.BallX
 			// shows up before the next shot.
 			if (LogicGame.GetInstance ().isStable)
 			{
-				Model_PlayerController.GetInstance ().UpdateRemainBallNum ((int)LogicGame.GetInstance ().mShootExtraBallNum + 1);
+				Model_PlayerController.GetInstance ().UpdateRemainBallNum (LogicGame.GetInstance ().mShootExtraBallNum + 1);
 			}
 
 			// When the intro slide is still running, it is cut short and the button panel is sent

@@ -65,7 +65,7 @@ namespace TalroDor.BallX
 			// A ball type being tried on overrides the owned type for effects. Index 0 never shows
 			// an effect.
 			if (Model_TryOn.instance.hasTryOn && Utils.tryClothID - 1 >= 0) {
-				lastIndex = (int)Utils.tryClothID;
+				lastIndex = Utils.tryClothID;
 			}
 
 			if (lastIndex < 1) {
@@ -466,7 +466,7 @@ namespace TalroDor.BallX
 			_trans = transform;
 			// Speed scales with screen width from a 720-wide reference, so a crossing takes the
 			// same time on any screen.
-			Speed = 100f * (int)Utils.VALUE_SPEED_BALL * Screen.width / 720f;
+			Speed = 100f * Utils.VALUE_SPEED_BALL * Screen.width / 720f;
 
 			SpeedValue = Speed;
 
@@ -488,26 +488,22 @@ namespace TalroDor.BallX
 			{
 				case HitType.addBall:
 					{
-						AudioClip clip = hitPickable;
-						SoundManager.GetInstance().Play(clip);
+						SoundManager.GetInstance().Play(hitPickable);
 					}
 					break;
 				case HitType.coin:
 					{
-						AudioClip clip = hitPickable;
-						SoundManager.GetInstance().Play(clip);
+						SoundManager.GetInstance().Play(hitPickable);
 					}
 					break;
 				case HitType.brick:
 					{
-						AudioClip clip = hitBrick;
-						SoundManager.GetInstance().PlayLimit(clip);
+						SoundManager.GetInstance().PlayLimit(hitBrick);
 					}
 					break;
 				case HitType.wall:
 					{
-						AudioClip clip = hitBrick;
-						SoundManager.GetInstance().PlayLimit(clip);
+						SoundManager.GetInstance().PlayLimit(hitBrick);
 					}
 					break;
 			}

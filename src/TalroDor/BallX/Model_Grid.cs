@@ -363,7 +363,7 @@ namespace TalroDor.BallX
             float posY;
             Model_Cell temp;
             //对原来1280游戏设定的缩小比
-            float gameRate = Screen.height * 1f / 1280f;
+            float gameRate = Screen.height / 1280f;
             float deadLine = 1.5f * _cellSize.y * gameRate;
             float bigDeadLine = 2.5f * _cellSize.y * gameRate;
             float middleDeadLine = 3.5f * _cellSize.y * gameRate;
@@ -552,11 +552,11 @@ namespace TalroDor.BallX
                 for (int j = 0; j < count; j++)
                 {
                     temp = mMap[i][j];
-                    content += string.Empty + "" + i + "#" + temp.transform.localPosition.x.ToString("0.0") + "#" + temp.transform.localPosition.y.ToString("0.0") + "#" + temp.type + "#" + temp.currentLife + "#";
+                    content += i + "#" + temp.transform.localPosition.x.ToString("0.0") + "#" + temp.transform.localPosition.y.ToString("0.0") + "#" + temp.type + "#" + temp.currentLife + "#";
                     content += "|";
                 }
             }
-            content += string.Empty + Effect_DeadLine.instance.warningType;
+            content += Effect_DeadLine.instance.warningType;
             content += "|" + _line;
             return content;
         }
@@ -571,7 +571,6 @@ namespace TalroDor.BallX
             int currentLife;
             float posX, posY;
             string[] rowData;
-            Model_Cell temp;
 
             string type;
             string typeName;

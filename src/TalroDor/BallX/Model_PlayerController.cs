@@ -117,7 +117,7 @@ namespace TalroDor.BallX
         {
 			Init();
             _effect.ShowRing();
-            UpdateRemainBallNum((int)LogicGame.GetInstance().mShootExtraBallNum + 1);
+            UpdateRemainBallNum(LogicGame.GetInstance().mShootExtraBallNum + 1);
         }
 
         public void AddBall(Vector3 direction)
@@ -155,13 +155,13 @@ namespace TalroDor.BallX
             _lastShootTime -= duration;
             if (turnStart)
             {
-                if ((int)ItemManager.instance.extraShootBallEachTurn > 0)
+                if (ItemManager.instance.extraShootBallEachTurn > 0)
                 {
                     int direction = 1;
                     float spread = 150f;
                     Vector3 startLocation = new Vector3(aimStartPosition.x + shootAction.playerOffsetX, aimStartPosition.y, aimStartPosition.z);
                     Vector3 touchLocation = new Vector3(touchPosition.x, touchPosition.y, 0);
-                    for (int i = 0; i < (int)ItemManager.instance.extraShootBallEachTurn; i++)
+                    for (int i = 0; i < ItemManager.instance.extraShootBallEachTurn; i++)
                     {
                         touchLocation.x += direction * i * spread;
                         Transform child = _pool.Spawn("Model_Ball");
@@ -243,7 +243,7 @@ namespace TalroDor.BallX
                         shootAction.StartShoot();
                         _extraShootNum = LogicGame.GetInstance().mShootExtraBallNum;
                         _canAim = false;
-                        _moveDone = GameManager.GetInstance().isUsePlayerMove ? false : true;
+                        _moveDone = !GameManager.GetInstance().isUsePlayerMove;
                         ShotBall(true);
                     }
                 }
@@ -260,7 +260,7 @@ namespace TalroDor.BallX
         void Update()
         {
 			if(!LogicGame.GetInstance().isStable){
-				if(_extraShootNum>0 && Time.realtimeSinceStartup-_lastShootTime>(float)ItemManager.instance.shootDelay)
+				if(_extraShootNum>0 && Time.realtimeSinceStartup-_lastShootTime>ItemManager.instance.shootDelay)
                 {
                     _extraShootNum--;
 					ShotBall();

@@ -91,7 +91,7 @@ namespace TalroDor.BallX
 			// An _id past the saved list leaves all three buttons hidden.
 			if (_id > Utils.shopList.Length)
 				return;
-			_shopState = (string)Utils.shopList [_id - 1];
+			_shopState = Utils.shopList [_id - 1];
 			// The current ball type is taken as the truth: the saved state is corrected to
 			// "equipt" for the active item and to "bought" for any other item still marked
 			// equipped.

@@ -80,7 +80,7 @@ namespace TalroDor.BallX
             {
                 // Cells are indexed from tryClothID - 1, so ID 1 shows cell 0. ID 0 or an ID past
                 // the array leaves every cell hidden.
-                cellList[i].SetActive(i==((int)Utils.tryClothID - 1));
+                cellList[i].SetActive(i==(Utils.tryClothID - 1));
             }
         }
 
@@ -141,7 +141,7 @@ namespace TalroDor.BallX
 
         void Start()
         {
-            ActiveButton(btn).click = new MyButton.EventHandler(TryOn);
+            ActiveButton(btn).click = TryOn;
         }
 
         void TryOn(MyButton myBtn)

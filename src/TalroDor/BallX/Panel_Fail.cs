@@ -37,9 +37,9 @@ namespace TalroDor.BallX
         public override void InitData()
         {
             base.InitData();
-            ActiveButton(_replayButtonImg).click = new MyButton.EventHandler(ReplayGame);
-            ActiveButton(_moreButtonImg).click = new MyButton.EventHandler(MoreGame);
-            ActiveButton(_shopBtnImg).click = new MyButton.EventHandler(OpenShop);
+            ActiveButton(_replayButtonImg).click = ReplayGame;
+            ActiveButton(_moreButtonImg).click = MoreGame;
+            ActiveButton(_shopBtnImg).click = OpenShop;
         }
 
         void OpenShop(MyButton myButton)

@@ -41,12 +41,12 @@ namespace TalroDor.BallX
             _mute = PlayerPrefs.GetInt(MUTE_ID) == 1;
             _muteGo.SetActive(_mute);
             _soundGo.SetActive(!_mute);
-            ActiveButton(_muteButtonImg).click = new MyButton.EventHandler(CheckMute);
+            ActiveButton(_muteButtonImg).click = CheckMute;
             SoundManager.GetInstance().mute = _mute;
-            ActiveButton(_confirmButtonImg).click = new MyButton.EventHandler(StartGame);
-            ActiveButton(_moreButtonImg).click = new MyButton.EventHandler(MoreGame);
-            ActiveButton(_shopButtonImg).click = new MyButton.EventHandler(OpenShop);
-            ActiveButton(_LoadButtonImg).click = new MyButton.EventHandler(ContinueClearGame);
+            ActiveButton(_confirmButtonImg).click = StartGame;
+            ActiveButton(_moreButtonImg).click = MoreGame;
+            ActiveButton(_shopButtonImg).click = OpenShop;
+            ActiveButton(_LoadButtonImg).click = ContinueClearGame;
             string MUSIC_ID = "Music";
             // The music starts only when no sound tagged "Music" exists, so a second looping track
             // is never added.

@@ -63,7 +63,7 @@ namespace TalroDor.BallX
             // is left untouched.
             if (save != string.Empty)
             {
-                string[] dataStr = (string.Empty + save).Split('@');
+                string[] dataStr = save.Split('@');
                 LogicGame logic = LogicGame.GetInstance();
                 string[] turnData = dataStr[0].Split('-');
                 logic.turn = int.Parse(turnData[0]);

@@ -22,7 +22,7 @@ namespace TalroDor.BallX
             }
             for (int i = 0; i < _list.Length; i++)
             {
-                _list[i].SetActive((int)currentID == i);
+                _list[i].SetActive(currentID == i);
             }
         }
     }

@@ -194,7 +194,7 @@ namespace TalroDor.BallX
             DateTime now = DateTime.Now;
             string lastLoginTime = ObscuredPrefs.GetString(PLAYER_PREFS_LAST_LOGIN);
             int times = ObscuredPrefs.GetInt(PLAYER_PREFS_SHOP_GOLD_TIMES);
-            if (lastLoginTime == System.String.Empty)
+            if (lastLoginTime == string.Empty)
             {
                 // The date is stored as "year-month-day" without zero padding, and parsed back by
                 // splitting on '-'.
