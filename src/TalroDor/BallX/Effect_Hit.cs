@@ -94,11 +94,11 @@ namespace TalroDor.BallX
             var tempTime = 0.2f * _randomScale;
             _itemContainer.DORotate(new Vector3(0, 0, -30), tempTime).SetUpdate(true);
             yield return new WaitForSecondsRealtime(tempTime);
-            _itemContainer.DORotate(new Vector3(0, 0, 0), tempTime).SetUpdate(true);
+            _itemContainer.DORotate(Vector3.zero, tempTime).SetUpdate(true);
             yield return new WaitForSecondsRealtime(tempTime);
             _itemContainer.DORotate(new Vector3(0, 0, -30), tempTime).SetUpdate(true);
             yield return new WaitForSecondsRealtime(tempTime);
-            _itemContainer.DORotate(new Vector3(0, 0, 0), tempTime).SetUpdate(true);
+            _itemContainer.DORotate(Vector3.zero, tempTime).SetUpdate(true);
         }
 
         IEnumerator JellyEffect()

@@ -80,7 +80,7 @@ namespace TalroDor.BallX
             }
             //初始化容器尺寸
             Vector2 ScreenSize = Util.GetScreenSize();
-            _cellSize.x = ScreenSize.x / 7f;
+            _cellSize.x = ScreenSize.x / MaxColumn;
             _cellSize.y = _cellSize.x;
             _screenScale = Screen.width / 720f;
         }
@@ -134,7 +134,7 @@ namespace TalroDor.BallX
             columns = temp;
             temp = null;
             _diamondLoc = -1;
-            if (_lastTurn % 10 == 0)
+            if (_lastTurn % Utils.VALUE_BURN_GOLD_TURN == 0)
             {
                 int goldRate = 50;
                 if (_lastTurn <= 50)
@@ -620,7 +620,7 @@ namespace TalroDor.BallX
                 //改变位置
                 child.SetParent(gridContainer);
                 child.localPosition = new Vector3(posX, posY, 0);
-                child.DOScale(new Vector3(1f, 1f, 1f), 0.8f).SetEase(Ease.OutBack).SetUpdate(true);
+                child.DOScale(Vector3.one, 0.8f).SetEase(Ease.OutBack).SetUpdate(true);
                 Model_Cell _cell = child.GetComponent<Model_Cell>();
                 _cell.column = column;
                 if (_cell.type == HitType.brick)

@@ -188,7 +188,7 @@ namespace TalroDor.BallX
 			float yAxis = touchPosition.y - aimStartPosition.y;
 			float angle = 0;
 			if(xAxis!=0){
-				angle = Mathf.Atan(Mathf.Abs(xAxis) / yAxis) * (xAxis > 0 ? -1 : 1) * 57.29578f;
+				angle = Mathf.Atan(Mathf.Abs(xAxis) / yAxis) * (xAxis > 0 ? -1 : 1) * Mathf.Rad2Deg;
 			}
             float height = Vector2.Distance(touchPosition, startLocation) * _scaleDistance + 200f;
             _aimRectTrans.sizeDelta = new Vector2(_aimRectTrans.sizeDelta.x, height);
@@ -225,7 +225,7 @@ namespace TalroDor.BallX
 
                 if (xAxis != 0)
                 {
-                    angle = Mathf.Atan(Mathf.Abs(xAxis) / yAxis) * (xAxis > 0 ? -1 : 1) * 57.29578f;
+                    angle = Mathf.Atan(Mathf.Abs(xAxis) / yAxis) * (xAxis > 0 ? -1 : 1) * Mathf.Rad2Deg;
                 }
 
                 if (touchPosition.y < aimStartPosition.y || Mathf.Abs(angle) >= 80f)

@@ -165,7 +165,7 @@ namespace TalroDor.BallX
 
 		private void SetVertical(BoxCollider2D collider, bool left)
 		{
-			Vector2 pos = new Vector2 (0, 0);
+			Vector2 pos = Vector2.zero;
 			if (!left)
 				pos.x = _screen.x;
 
